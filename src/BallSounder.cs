@@ -108,7 +108,7 @@ public class BallSounder : MonoBehaviour {
 		
 		if (timeSinceTouch > 0.1f)
 		{
-			Mathf.MoveTowards(rollingSound.volume, 0, rollingSoundFadeoutSpeed * Time.deltaTime);
+			rollingSound.volume = Mathf.MoveTowards(rollingSound.volume, 0, rollingSoundFadeoutSpeed * Time.deltaTime);
 		}
 	}
 	

@@ -44,7 +44,7 @@ public class Batjar : MonoBehaviour {
 				myTransform.position.y, waypoints[currentWaypoint].position.z));
 				Vector3 tgtDir = (waypoints[currentWaypoint].transform.position - 
 				myTransform.position).normalized;
-				myTransform.Translate(tgtDir * speed * Time.deltaTime);
+				myTransform.Translate(tgtDir * speed * Time.deltaTime, Space.World);
 			}
 		}
 	}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AdjustmentUI : MonoBehaviour {
+	public bool shown = false;
+}

@@ -21,30 +21,33 @@ public static class Program {
 			return;
 		}
 		string rest = string.Join(" ", w.Skip(1));
+		bool framed = false, loaded = false;
 		try {
 			switch (w[0]) {
 				case "frame":
-					for (int i = w.Length > 1 ? int.Parse(w[1]) : 1; i > 0 && !Host.QuitRequested; i--) {
-						Step();
+					for (int i = w.Length > 1 ? int.Parse(w[1]) : 1; i > 1 && !Host.QuitRequested; i--) {
+						Host.Frame();
 					}
-					return;
+					break;
 				case "click":
 					Host.Click = rest;
-					Step();
+					loaded = Host.Frame();
+					framed = true;
 					Host.Click = null;
 					if (!Host.ClickUsed) {
 						Console.WriteLine("Nothing to click named " + rest);
 					}
-					return;
+					break;
 				case "slide":
 					Host.SlideIndex = int.Parse(w[1]);
 					Host.SlideValue = Number(w[2]);
-					Step();
+					loaded = Host.Frame();
+					framed = true;
 					if (Host.SlideIndex >= 0) {
 						Console.WriteLine("No slider " + w[1] + " to move");
 					}
 					Host.SlideIndex = -1;
-					return;
+					break;
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 					break;
@@ -90,16 +93,12 @@ public static class Program {
 					Console.WriteLine("Unknown command: " + w[0]);
 					return;
 			}
-			Step();
+			// After a level load, the new scene's first frame too, so that it is on the screen.
+			if (framed ? loaded : Host.Frame()) {
+				Host.Frame();
+			}
 		} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is MissingMemberException) {
 			Console.WriteLine("Can't do '" + line + "': " + e.Message);
-		}
-	}
-
-	// A frame; after a level load, also the new scene's first frame, so that it is on the screen.
-	static void Step() {
-		if (Host.Frame()) {
-			Host.Frame();
 		}
 	}
 
@@ -131,6 +130,10 @@ public static class Program {
 
 	// Both objects hear of the contact: as a trigger where either collider is one, else as a collision.
 	static void Contact(string phase, GameObject a, GameObject b) {
+		if (!a.collider.enabled || !b.collider.enabled) {
+			Console.WriteLine("No contact: a collider is disabled");
+			return;
+		}
 		string suffix = char.ToUpper(phase[0]) + phase.Substring(1);
 		bool trigger = a.collider.isTrigger || b.collider.isTrigger;
 		foreach (GameObject[] pair in new[] { new[] { a, b }, new[] { b, a } }) {

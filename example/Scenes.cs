@@ -58,6 +58,7 @@ public static class Scenes {
 
 	static void Camera(bool follower = false) {
 		GameObject go = Make("Main Camera", new Vector3(0, 12, 0));
+		go.transform.rotation = Quaternion.Euler(90, 0, 0);
 		go.tag = "MainCamera";
 		go.AddComponent<Camera>();
 		if (follower) {
@@ -165,14 +166,14 @@ public static class Scenes {
 		go.AddComponent<Level>().isCalibrationLevel = true;
 	}
 
-	// What every level holds: "Level", the ball, the joystick, the following camera and a floor.
+	// What every level holds: "Level", the joystick, the following camera and a floor. The ball comes
+	// last, so that it starts after the gate that may put it elsewhere.
 	static Level LevelBase(bool selection) {
 		GameObject go = new GameObject("Level");
 		Sound(go, "ambience", true, true);
 		go.AddComponent<GravityController>();
 		Level level = go.AddComponent<Level>();
 		level.isLevelSelectionLevel = selection;
-		level.ball = Ball();
 		GameObject joystick = new GameObject("Single Joystick");
 		joystick.AddComponent<GUITexture>().pixelInset = new Rect(20, 20, 200, 200);
 		joystick.AddComponent<Joystick>();
@@ -231,22 +232,22 @@ public static class Scenes {
 	static Portal Gate(Level level, string name, Vector3 position, string toLevel, string openedWhenCompleted = null) {
 		GameObject gate = Make(name, position);
 		Animated(gate, 1, "gateroll", "gate_open");
-		Portal portal = Box<Portal>("Portal", position, new Vector3(2, 2, 0.5f), true, gate.transform);
+		Portal portal = Box<Portal>(name + "Portal", position, new Vector3(2, 2, 0.5f), true, gate.transform);
 		portal.changesToLevel = toLevel;
 		portal.level = level;
 		portal.passTrigger = portal.collider;
 		Sound(portal.gameObject, "whoosh");
-		portal.twirl = Make("Twirl", position, gate.transform);
+		portal.twirl = Make(name + "Twirl", position, gate.transform);
 		portal.twirl.AddComponent<Renderer>();
 		Sound(portal.twirl, "hum", true);
-		portal.gateBurstEffect = Make("Burst", position, gate.transform).AddComponent<ParticleSystem>();
-		portal.portalEffect = Make("PortalEffect", position, gate.transform).AddComponent<ParticleEmitter>();
+		portal.gateBurstEffect = Make(name + "Burst", position, gate.transform).AddComponent<ParticleSystem>();
+		portal.portalEffect = Make(name + "Effect", position, gate.transform).AddComponent<ParticleEmitter>();
 		portal.portalEffect.emit = false;
 		if (openedWhenCompleted == null) {
 			return portal;
 		}
 
-		GateStatsDisplay stats = Make("Stats", position + Vector3.up * 2, gate.transform).AddComponent<GateStatsDisplay>();
+		GateStatsDisplay stats = Make(name + "Stats", position + Vector3.up * 2, gate.transform).AddComponent<GateStatsDisplay>();
 		Sound(stats.gameObject, "gate_open");
 		stats.openedWhenCompletedLevel = openedWhenCompleted;
 		stats.twirl = portal.twirl;
@@ -255,10 +256,10 @@ public static class Scenes {
 		stats.openEffect = portal.gateBurstEffect.gameObject.AddComponent<ParticleAnimator>();
 		stats.notCompletedMaterial = new Material((Shader)null) { name = "not_completed", color = Color.blue };
 		stats.completedMaterial = new Material((Shader)null) { name = "completed", color = Color.green };
-		stats.stars = new GameObject[] { Make("Star1", position, stats.transform), Make("Star2", position, stats.transform), Make("Star3", position, stats.transform) };
-		stats.timeText = Make("Time", position, stats.transform).AddComponent<TextMesh>();
-		stats.coinsText = Make("Coins", position, stats.transform).AddComponent<TextMesh>();
-		stats.nameText = Make("Name", position, stats.transform).AddComponent<TextMesh>();
+		stats.stars = new GameObject[] { Make(name + "Star1", position, stats.transform), Make(name + "Star2", position, stats.transform), Make(name + "Star3", position, stats.transform) };
+		stats.timeText = Make(name + "Time", position, stats.transform).AddComponent<TextMesh>();
+		stats.coinsText = Make(name + "Coins", position, stats.transform).AddComponent<TextMesh>();
+		stats.nameText = Make(name + "Name", position, stats.transform).AddComponent<TextMesh>();
 		return portal;
 	}
 
@@ -271,19 +272,21 @@ public static class Scenes {
 		exit.levelsNeededCompleteToOpen = new string[] { Game.Singleton.startingLevel };
 		exit.passTrigger = exit.collider;
 		exit.twirl = Make("ExitTwirl", exit.transform.position, exit.transform);
+		level.ball = Ball();
 	}
 
 	// The play level: one of each gameplay part.
 	static void PlayLevel() {
 		Level level = LevelBase(false);
-		Transform ball = level.ball.transform;
 		Box<Renderer>("Wall", new Vector3(-10, 1, 0), new Vector3(1, 2, 4), false);
 
-		Checkpoint checkpoint = Box<Checkpoint>("Checkpoint", new Vector3(0, 0, 10), new Vector3(2, 0.2f, 2), true);
-		checkpoint.sound = Clip("checkpoint");
-		checkpoint.torch = Make("Torch", new Vector3(1, 1, 10), checkpoint.transform);
-		checkpoint.torch.AddComponent<Renderer>();
-		checkpoint.torch.AddComponent<Torch>();
+		for (int i = 1; i <= 2; i++) {
+			Checkpoint checkpoint = Box<Checkpoint>("Checkpoint" + i, new Vector3(0, 0, 5 + 5 * i), new Vector3(2, 0.2f, 2), true);
+			checkpoint.sound = Clip("checkpoint");
+			checkpoint.torch = Make("Torch" + i, new Vector3(1, 1, 5 + 5 * i), checkpoint.transform);
+			checkpoint.torch.AddComponent<Renderer>();
+			checkpoint.torch.AddComponent<Torch>();
+		}
 
 		Batjar bat = Make("Batjar", new Vector3(5, 2, 10), null).AddComponent<Batjar>();
 		Animated(bat.gameObject, 1, "batjar_hover", "batjar_fly");
@@ -357,7 +360,8 @@ public static class Scenes {
 		GameObject water = Make("Water", new Vector3(-25, 0, 0));
 		water.AddComponent<Renderer>().material.mainTexture = Art("water", 256, 256);
 		water.AddComponent<UVAnimation>().frameSize = 64;
-		Box<ColliderFollow>("Follower", ball.position, Vector3.one, true).target = ball;
 		Make("Background", new Vector3(3, 3, 3)).AddComponent<BackgroundPositionLock>();
+		level.ball = Ball();
+		Box<ColliderFollow>("Follower", Vector3.zero, Vector3.one, true).target = level.ball.transform;
 	}
 }

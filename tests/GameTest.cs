@@ -31,8 +31,17 @@ public abstract class GameTest {
 		return Host.Screen.Any(d => d.style == name || d.text == name);
 	}
 
+	protected static int CountObjects(string name) {
+		return Host.FindAll(name).Count;
+	}
+
 	protected static bool Said(string text) {
 		return Host.Log.Any(line => line.Contains(text));
+	}
+
+	protected static void Load(string level) {
+		Host.Load(level);
+		Run("frame");
 	}
 
 	protected static void ToMenu() {

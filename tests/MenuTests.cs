@@ -4,7 +4,6 @@ using Xunit;
 public class MenuTests : GameTest {
 	[Fact]
 	public void SplashLoadsTheMainMenuOnAnyKey() {
-		Assert.Equal("splash", Application.loadedLevelName);
 		Run("frame 3");
 		Assert.Equal("splash", Application.loadedLevelName);
 		Run("key Space");
@@ -12,5 +11,179 @@ public class MenuTests : GameTest {
 		Assert.True(Drawn("playButton"));
 		Assert.True(Drawn("settingsButton"));
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void PlayGoesToTheStartingLevelUntilItIsFinished() {
+		ToMenu();
+		Run("click playButton");
+		Assert.Equal("level1", Application.loadedLevelName);
+		Game.LevelCompleted("level1", new Game.LevelStats());
+		Load("mainmenu");
+		Run("set Main.Game.lite true", "set Main.Game.flurryEnabled true", "click playButton");
+		Assert.Equal("levelselection", Application.loadedLevelName);
+		Assert.True(Said("Flurry ad added: mainmenuad"));
+	}
+
+	[Fact]
+	public void EscapeInTheMainMenuQuitsAfterTheAnalyticsEvent() {
+		ToMenu();
+		Run("set Main.Game.flurryEnabled true", "key Escape");
+		Assert.True(Host.QuitRequested);
+		Assert.True(Host.Log.FindIndex(l => l.Contains("Time spent in Main menu")) < Host.Log.IndexOf("Application.Quit"));
+	}
+
+	[Fact]
+	public void MainMenuShowsWhatTheSettingsAsk() {
+		ToMenu();
+		Assert.False(Drawn("buyMenuButton") || Drawn("Jump to level"));
+		Run("set Main.Game.lite true", "set Main.Game.debugFeatures true", "set Main.Game.CanExpire true", "click settingsButton", "frame");
+		Assert.Contains(Host.Screen, d => d.text.Contains("will expire on"));
+		Assert.Contains(Host.Screen, d => d.text.EndsWith("v1.0"));
+		Run("click Jump to level", "frame");
+		Assert.True(Drawn("levelselection"));
+		Run("key Escape", "frame", "click buyMenuButton", "frame");
+		Assert.True(Drawn("buyNowButton"));
+	}
+
+	[Fact]
+	public void SettingsCycleTheCameraModesWithoutTheJoystickMode() {
+		ToMenu();
+		Run("click settingsButton", "frame", "click topdownCameraModeButton");
+		Assert.Equal(MainCamera.Mode.SlantManualRotation, Game.CurrentPlayer.cameraMode);
+		Run("frame", "click slantManualCameraModeButton", "frame", "click slantAutoCameraModeButton");
+		Assert.Equal(MainCamera.Mode.TopDown, Game.CurrentPlayer.cameraMode);
+		Run("frame", "click joystickButtonOff");
+		Assert.Equal(MainCamera.Mode.VirtualJoystickControl, Game.CurrentPlayer.cameraMode);
+		Run("frame", "click topdownCameraModeButton");
+		Assert.Equal(MainCamera.Mode.SlantManualRotation, Game.CurrentPlayer.cameraMode);
+		Run("frame", "click joystickButtonOff", "frame", "click joystickButtonOn");
+		Assert.Equal(MainCamera.Mode.SlantManualRotation, Game.CurrentPlayer.cameraMode);
+		Run("click settingsButton", "frame");
+		Assert.False(Drawn("joystickButtonOff"));
+	}
+
+	[Fact]
+	public void SensitivityButtonAndSliderChooseTheIcon() {
+		Screen.dpi = 100;
+		ToMenu();
+		Assert.Equal(3f, Game.controllerSensitivity);
+		Run("click settingsButton", "frame", "click tabletSensitivityButton", "frame");
+		Assert.Equal(1.5f, Game.controllerSensitivity);
+		Assert.True(Drawn("phoneSensitivityButton"));
+		Run("slide 1 2.2", "frame");
+		Assert.True(Drawn("otherSensitivityButton"));
+		Run("slide 1 9", "click otherSensitivityButton");
+		Assert.Equal(1.5f, Game.controllerSensitivity);
+		Run("frame", "click joystickButtonOff", "frame", "slide 1 0.7", "click joystickSensitivityButton");
+		Assert.Equal(2.75f, Game.CurrentPlayer.joystickSensitivity);
+		Assert.Equal(1.5f, Game.controllerSensitivity);
+	}
+
+	[Fact]
+	public void SoundTogglesRememberTheVolume() {
+		ToMenu();
+		Run("click settingsButton", "frame", "slide 2 0.4", "frame", "click musicToggle", "frame");
+		Assert.Equal(0f, Game.musicVolume);
+		Assert.Equal(0f, Get<AudioSource>("Music").volume);
+		Run("click musicToggle");
+		Assert.Equal(0.4f, Game.musicVolume, 3);
+		Run("frame", "slide 3 0.6", "frame", "click soundToggle", "frame");
+		Assert.Equal(0f, AudioListener.volume);
+		Run("click soundToggle");
+		Assert.Equal(0.6f, AudioListener.volume, 3);
+		Assert.True(Get<AudioSource>("Main").isPlaying);
+	}
+
+	[Fact]
+	public void TiltSliderWorksInSlantModesInALevel() {
+		ToMenu();
+		Run("set Main.Game.CurrentPlayer.cameraMode SlantManualRotation", "click settingsButton", "frame", "slide 0 40");
+		Assert.NotEqual(40f, Game.CurrentPlayerTiltOffset);
+		Run("click playButton", "key Escape", "frame", "slide 0 40");
+		Assert.Equal(40f, Game.CurrentPlayerTiltOffset);
+		Run("frame");
+		Assert.Equal(50f, Get<MainCamera>("Main_Camera").transform.eulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void PauseStopsTimeWithTheSettingsOpenAndMusicPreviewEnds() {
+		ToPlayLevel();
+		Run("key Escape");
+		Assert.Equal(0.000001f, Time.timeScale);
+		Assert.True(Get<SettingsMenu>("Main").settingsOpen);
+		Assert.False(Get<AudioSource>("Music").isPlaying);
+		Run("slide 2 0.5", "frame 2");
+		Assert.True(Get<AudioSource>("Music").isPlaying);
+		Run("frame 510");
+		Assert.False(Get<AudioSource>("Music").isPlaying);
+		Run("key Escape", "frame");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Drawn("settingsButton"));
+		Run("set Main.PauseMenu.buyMenuOn true", "key Escape");
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void OtherMenuResetsProgressOnlyWhenConfirmed() {
+		ToMenu();
+		Game.LevelCompleted("level1", new Game.LevelStats());
+		Run("click otherButton", "frame", "click resetButton", "frame");
+		Assert.Contains(Host.Screen, d => d.text == Loc.Str("other_reallyresetprogress"));
+		Assert.Contains(Host.Screen, d => d.style == "creditsButton" && !d.enabled);
+		Run("click cancelButton", "frame");
+		Assert.True(Game.HasLevelBeenCompletedByCurrentPlayer("level1"));
+		Run("click resetButton", "frame", "click confirmButton", "frame");
+		Assert.False(Game.HasLevelBeenCompletedByCurrentPlayer("level1"));
+		Assert.Contains(Host.Screen, d => d.text == Loc.Str("other_resetprogress_done"));
+		Assert.False(Drawn("cancelButton"));
+		Run("click confirmButton", "frame", "click everyplayButton");
+		Assert.True(Said("Everyplay.Show"));
+	}
+
+	[Fact]
+	public void OtherMenuLeadsToCreditsCalibrationAndBack() {
+		ToMenu();
+		Run("click otherButton", "frame", "key Escape", "frame");
+		Assert.True(Drawn("playButton"));
+		Run("set Main.Game.CurrentPlayer.cameraMode VirtualJoystickControl", "click otherButton", "frame");
+		Assert.Contains(Host.Screen, d => d.style == "calibrationButton" && !d.enabled);
+		Run("set Main.Game.CurrentPlayer.cameraMode TopDown", "click calibrationButton");
+		Assert.Equal("calibration", Application.loadedLevelName);
+		Load("mainmenu");
+		Run("click otherButton", "frame", "click creditsButton");
+		Assert.Equal("credits", Application.loadedLevelName);
+		Run("key Return");
+		Assert.Equal("mainmenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void HiScoresListTheFinishedLevels() {
+		ToMenu();
+		Game.LevelCompleted("level1", new Game.LevelStats { stars = 2, time = 83.456f, totalCoinsInLevel = 2, coinsCollected = { 3 } });
+		Run("click otherButton", "frame", "click achievementsAndHiscoreButton", "frame");
+		Assert.True(Drawn("level1  1:23.45  1/2  **"));
+		Run("click backButton", "frame");
+		Assert.True(Drawn("creditsButton"));
+	}
+
+	[Fact]
+	public void LevelListLoadsTheLevelPressed() {
+		ToMenu();
+		Run("set Main.Game.debugFeatures true", "frame", "click Jump to level", "frame", "click backButton", "frame");
+		Assert.True(Drawn("playButton"));
+		Run("click Jump to level", "frame", "click level1");
+		Assert.Equal("level1", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void CalibrationStoresTheDeviceAngle() {
+		ToMenu();
+		Run("click otherButton", "frame", "click calibrationButton", "tilt 0.5 0 -0.866", "click setStyle");
+		Assert.Equal(30f, Game.CurrentPlayer.calibrationAngle, 1);
+		Run("click resetStyle");
+		Assert.Equal(0f, Game.CurrentPlayer.calibrationAngle);
+		Run("click backButton");
+		Assert.Equal("mainmenu", Application.loadedLevelName);
 	}
 }

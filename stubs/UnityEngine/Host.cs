@@ -45,9 +45,12 @@ namespace UnityEngine {
 			return go;
 		}
 
-		/// <summary>Any object of the scene by name, active or not.</summary>
+		/// <summary>The objects of the scene by name, active or not.</summary>
+		public static List<GameObject> FindAll(string name) {
+			return objects.FindAll(go => go.live && go.name == name);
+		}
 		public static GameObject Find(string name) {
-			return objects.Find(go => go.live && go.name == name);
+			return FindAll(name).FirstOrDefault();
 		}
 
 		public static void Reset() {

@@ -53,7 +53,8 @@ public class Game : MonoBehaviour {
 	public float musicVolume = 1f;
 	public bool FixedCameraRotation = true;
 	public bool BallIsEgg = false;
-	public string PreviousLevelName = string.Empty;
+	// The level the player came from; none before the first level change.
+	public string PreviousLevelName { get; set; }
 	public bool dontInvokeRateDialog = false;
 	public bool lastLevelWasGameEnd = false;
 	
@@ -119,6 +120,5 @@ public class Game : MonoBehaviour {
 	public void ResetState() {
 		CurrentPlayer.completedLevels.Clear();
 		CurrentPlayer.secretsFound = 0;
-		PreviousLevelName = string.Empty;
 	}
 }

@@ -13,9 +13,6 @@ public class Joystick : MonoBehaviour {
 	
 	void Awake() {
 		joystickTexture = GetComponent<GUITexture>();
-	}
-	
-	void Start() {
 		ShowForMode();
 	}
 	

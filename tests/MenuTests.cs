@@ -186,4 +186,77 @@ public class MenuTests : GameTest {
 		Run("click backButton");
 		Assert.Equal("mainmenu", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void BuyScreenFreezesALevelUntilItCloses() {
+		ToPlayLevel();
+		Run("send Main Show");
+		Assert.True(Get<Ball>("Ball").rigidbody.isKinematic);
+		Assert.False(Level.Current.gravityController.enabled);
+		Run("mouse 15 758", "mouse up");
+		Assert.False(Said("OpenURL"));
+		Run("mouse 900 700");
+		Assert.True(Said("Application.OpenURL: market://details?id=example.ballgame.full"));
+		Run("mouse up", "key Escape");
+		Assert.False(Get<Ball>("Ball").rigidbody.isKinematic);
+		Assert.True(Level.Current.gravityController.enabled);
+		Assert.False(Get<PauseMenu>("Main").buyMenuOn);
+	}
+
+	[Fact]
+	public void BuyScreenReturnsToTheMenuItCameFrom() {
+		ToMenu();
+		Run("set Main.Game.lite true", "frame", "click buyMenuButton", "frame", "click backButton", "frame");
+		Assert.True(Drawn("playButton"));
+		Run("click buyMenuButton", "frame", "click buyNowButton", "key Escape", "frame");
+		Assert.True(Said("Application.OpenURL"));
+		Assert.True(Drawn("playButton"));
+		Run("click otherButton", "frame", "click creditsButton", "send Main Show", "click backButton");
+		Assert.Equal("mainmenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void RateDialogStopsTimeAndHidesTheJoystickWhileItIsUp() {
+		ToMenu();
+		Run("set Main.Game.lite true", "set Main.Game.CurrentPlayer.cameraMode VirtualJoystickControl", "click playButton");
+		Assert.True(Drawn("RatenowButtonStyle"));
+		Assert.True(Time.timeScale < 0.00001f);
+		Assert.False(Get<GUITexture>("Single_Joystick").enabled);
+		Run("click LaterButtonStyle", "frame");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Get<GUITexture>("Single_Joystick").enabled);
+		Assert.False(Drawn("RatenowButtonStyle"));
+		Get<RateThisAppDialog>("Main").Launch();
+		Run("key Escape");
+		Assert.Equal(1f, Time.timeScale);
+		Get<RateThisAppDialog>("Main").Launch();
+		Run("frame", "click RatenowButtonStyle");
+		Assert.True(Said("Application.OpenURL: market://details?id=example.ballgame.lite"));
+		Assert.False(Get<GUITexture>("Single_Joystick").enabled);
+		Assert.True(Game.dontInvokeRateDialog);
+	}
+
+	[Fact]
+	public void RateDialogIsLaunchedAsItsFieldsSay() {
+		ToPlayLevel();
+		RateThisAppDialog dialog = Get<RateThisAppDialog>("Main");
+		Assert.False(dialog.isOn);
+		Assert.True(LaunchedAtTheEnd(dialog));
+		Run("click NoneverButtonStyle");
+		Assert.False(LaunchedAtTheEnd(dialog));
+		Game.dontInvokeRateDialog = false;
+		dialog.launchInFullAlwaysAtEndOfLevel = "";
+		dialog.dialogPropability = 100;
+		dialog.doNotLaunchInFullAfterLevels.Add("level1");
+		Assert.False(LaunchedAtTheEnd(dialog));
+		dialog.doNotLaunchInFullAfterLevels.Clear();
+		Assert.True(LaunchedAtTheEnd(dialog));
+	}
+
+	static bool LaunchedAtTheEnd(RateThisAppDialog dialog) {
+		Load("level1");
+		Level.Current.ExitReached();
+		Run("frame");
+		return dialog.isOn;
+	}
 }

@@ -139,5 +139,8 @@ public class BallTests : GameTest {
 		Run("move Ball -5 0.5 2", "move Ball -5 0.5 10", "frame");
 		Assert.Equal(1, Level.Current.GetCurrentOtherStuffAmount(OtherStuff.Type.Pumpkin));
 		Assert.Null(Host.Find("Bones"));
+		Run("move Ball 0 0.5 25", "move Ball 0 0.5 35", "frame 60");
+		Assert.Equal("levelselection", Application.loadedLevelName);
+		Assert.True(Game.HasLevelBeenCompletedByCurrentPlayer("level1"));
 	}
 }

@@ -17,7 +17,9 @@ public class LevelTests : GameTest {
 
 	[Fact]
 	public void PassingAGateLoadsItsLevelWithTheSoundFadedAndRestored() {
+		AudioListener.volume = 0.5f;
 		ToLevelSelection();
+		Assert.Equal(0.5f, AudioListener.volume);
 		Run("move Ball 0 1 9.5", "contact enter Ball Gate1Portal");
 		Assert.Equal("Transparent/Specular", Get<Renderer>("Mesh").material.shader.name);
 		Assert.True(Get<ParticleEmitter>("Gate1Effect").emit);
@@ -26,10 +28,10 @@ public class LevelTests : GameTest {
 		Run("move Ball 0 1 10.3", "contact exit Ball Gate1Portal", "frame 25");
 		Assert.True(Ball.rigidbody.isKinematic);
 		Assert.False(Get<Renderer>("Mesh").enabled);
-		Assert.InRange(AudioListener.volume, 0.4f, 0.6f);
+		Assert.InRange(AudioListener.volume, 0.2f, 0.3f);
 		Run("frame 30");
 		Assert.Equal("level1", Application.loadedLevelName);
-		Assert.Equal(1f, AudioListener.volume);
+		Assert.Equal(0.5f, AudioListener.volume);
 		Assert.Equal("levelselection", Game.PreviousLevelName);
 	}
 

@@ -259,4 +259,34 @@ public class MenuTests : GameTest {
 		Run("frame");
 		return dialog.isOn;
 	}
+
+	class Probe : MonoBehaviour {
+		public GUIStyle tap, hold;
+		public bool tapped, held;
+
+		void OnGUI() {
+			GUIHelper.LayoutOutlinedLabel("Hello", GUIHelper.Singleton.timeStyle, Color.green);
+			tapped = GUIHelper.LayoutMuToButton(tap);
+			held = GUIHelper.LayoutMuToRepeatButton(new GUIContent("hold"), hold, new Vector2(100, 50));
+		}
+	}
+
+	[Fact]
+	public void GuiHelperOutlinesLabelsAndCountsTouches() {
+		Probe probe = new GameObject("Probe").AddComponent<Probe>();
+		probe.tap.fixedWidth = 100;
+		probe.tap.fixedHeight = 50;
+		Run("frame");
+		Assert.Contains(Host.Screen, d => d.text == "Hello" && d.rect.x == 2 && d.rect.y == 2);
+		Assert.Contains(Host.Screen, d => d.text == "Hello" && d.rect.x == 0);
+		Assert.Equal(Color.black, GUIHelper.Singleton.timeStyle.normal.textColor);
+		Run("touch 50 723");
+		Assert.True(probe.tapped);
+		Run("frame");
+		Assert.False(probe.tapped);
+		Run("touch up", "touch 50 673", "frame");
+		Assert.True(probe.held);
+		Run("touch up");
+		Assert.False(probe.held);
+	}
 }

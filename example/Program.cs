@@ -97,7 +97,7 @@ public static class Program {
 			if (framed ? loaded : Host.Frame()) {
 				Host.Frame();
 			}
-		} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is MissingMemberException) {
+		} catch (Exception e) {
 			Console.WriteLine("Can't do '" + line + "': " + e.Message);
 		}
 	}

@@ -340,17 +340,14 @@ namespace UnityEngine {
 	public static class Time {
 		public static float timeScale = 1;
 		public static float time, realtimeSinceStartup;
-		public static int frameCount;
 		public static float deltaTime { get { return 0.02f * timeScale; } }
 		internal static void Advance() {
-			frameCount++;
 			time += deltaTime;
 			realtimeSinceStartup += 0.02f;
 		}
 		internal static void Reset() {
 			timeScale = 1;
 			time = realtimeSinceStartup = 0;
-			frameCount = 0;
 		}
 	}
 

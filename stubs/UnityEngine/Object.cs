@@ -46,7 +46,6 @@ namespace UnityEngine {
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			Host.objects.Add(this);
@@ -112,7 +111,6 @@ namespace UnityEngine {
 		}
 
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false, true); }
-		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, false, true); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Host.Send(this, methodName, null, false, options == SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Host.Send(this, methodName, value, false, options == SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Host.Send(this, methodName, null, true, options == SendMessageOptions.RequireReceiver); }
@@ -139,7 +137,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
 

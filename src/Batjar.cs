@@ -39,7 +39,7 @@ public class Batjar : MonoBehaviour {
 					Hover();
 				}
 			} else {
-				// Yaw only, so the body stays level while translating in local space.
+				// Yaw only, so the body stays level while translating in world space.
 				myTransform.LookAt(new Vector3(waypoints[currentWaypoint].position.x,
 				myTransform.position.y, waypoints[currentWaypoint].position.z));
 				Vector3 tgtDir = (waypoints[currentWaypoint].transform.position - 

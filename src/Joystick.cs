@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On-screen joystick, shown only in joystick mode. A press held inside its pixel inset gives the
-/// direction the gravity controller reads, each axis from -1 to 1.
+/// On-screen joystick, shown only in joystick mode and never under the rate dialog. A press held
+/// inside its pixel inset gives the direction the gravity controller reads, each axis from -1 to 1.
 /// </summary>
 [RequireComponent(typeof(GUITexture))]
 public class Joystick : MonoBehaviour {
@@ -32,7 +32,8 @@ public class Joystick : MonoBehaviour {
 	
 	void ShowForMode() {
 		shownForMode = Game.Singleton.CurrentPlayer.cameraMode;
-		joystickTexture.enabled = shownForMode == MainCamera.Mode.VirtualJoystickControl;
+		joystickTexture.enabled = shownForMode == MainCamera.Mode.VirtualJoystickControl &&
+			!(RateThisAppDialog.Singleton != null && RateThisAppDialog.Singleton.isOn);
 	}
 	
 	/// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// In a level, Escape pauses the game with the settings panel open and resumes it again; it does
-/// nothing while the buy screen is up.
+/// nothing while the buy screen or the rate dialog is up.
 /// </summary>
 public class PauseMenu : MonoBehaviour {
 	public bool buyMenuOn = false;
@@ -10,7 +10,7 @@ public class PauseMenu : MonoBehaviour {
 	private bool paused = false;
 	
 	void Update() {
-		if (Level.Current == null || buyMenuOn || !Input.GetKeyDown(KeyCode.Escape)) {
+		if (Level.Current == null || buyMenuOn || (RateThisAppDialog.Singleton != null && RateThisAppDialog.Singleton.isOn) || !Input.GetKeyDown(KeyCode.Escape)) {
 			return;
 		}
 		

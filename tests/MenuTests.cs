@@ -122,6 +122,9 @@ public class MenuTests : GameTest {
 		Assert.False(Drawn("settingsButton"));
 		Run("set Main.PauseMenu.buyMenuOn true", "key Escape");
 		Assert.Equal(1f, Time.timeScale);
+		Get<RateThisAppDialog>("Main").Launch();
+		Run("set Main.PauseMenu.buyMenuOn false", "key Escape");
+		Assert.False(Get<SettingsMenu>("Main").settingsOpen);
 	}
 
 	[Fact]
@@ -241,7 +244,9 @@ public class MenuTests : GameTest {
 		ToPlayLevel();
 		RateThisAppDialog dialog = Get<RateThisAppDialog>("Main");
 		Assert.False(dialog.isOn);
+		Run("set Main.Game.CurrentPlayer.cameraMode VirtualJoystickControl");
 		Assert.True(LaunchedAtTheEnd(dialog));
+		Assert.False(Get<GUITexture>("Single_Joystick").enabled);
 		Run("click NoneverButtonStyle");
 		Assert.False(LaunchedAtTheEnd(dialog));
 		Game.dontInvokeRateDialog = false;

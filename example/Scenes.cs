@@ -48,8 +48,10 @@ public static class Scenes {
 		return source;
 	}
 
+	// Most scripts play their clips themselves, so the default clip plays automatically only where a scene says so.
 	static Animation Animated(GameObject go, float length, params string[] clips) {
 		Animation animation = go.AddComponent<Animation>();
+		animation.playAutomatically = false;
 		foreach (string clip in clips) {
 			animation.AddClip(new AnimationClip(clip, length), clip);
 		}
@@ -138,7 +140,7 @@ public static class Scenes {
 		indicator.arrow.AddComponent<Renderer>();
 		indicator.timer.AddComponent<Renderer>();
 		indicator.timerArrow.AddComponent<Renderer>();
-		Animated(indicator.timer, 1, "countdown");
+		Animated(indicator.timer, 1, "countdown").playAutomatically = true;
 		return indicator;
 	}
 
@@ -339,7 +341,7 @@ public static class Scenes {
 		sign.AddComponent<Shadow3DText>();
 
 		AnimationOffset offset = Make("Swinger", new Vector3(-20, 1, 5)).AddComponent<AnimationOffset>();
-		Animated(offset.gameObject, 2, "swing");
+		Animated(offset.gameObject, 2, "swing").playAutomatically = true;
 		Sound(offset.gameObject, "creak", true, true);
 		offset.offsetInSeconds = 0.5f;
 		offset.startDelayInSeconds = 1;

@@ -30,10 +30,10 @@ public class BallTests : GameTest {
 	[Fact]
 	public void FloorCracksAtTheFirstContactOnly() {
 		Run("contact enter Ball Floor", "contact enter Ball Floor");
-		Assert.Equal(1, CountObjects("Crack"));
+		Assert.Equal(1, CountObjects("Crack(Clone)"));
 		Load("levelselection");
 		Run("contact enter Ball Floor");
-		Assert.Equal(0, CountObjects("Crack"));
+		Assert.Equal(0, CountObjects("Crack(Clone)"));
 	}
 
 	[Fact]
@@ -114,7 +114,7 @@ public class BallTests : GameTest {
 	public void HardImpactsPlaySoundsAndShowTheCollisionFace() {
 		Run("contact enter Sounder Floor", "frame 5", "push Ball 2.5 0 0", "frame 5");
 		Assert.NotEmpty(Program.Find("Sounder").GetComponentsInChildren<AudioSource>()[1].oneShots);
-		Assert.Equal(1, CountObjects("Impact"));
+		Assert.Equal(1, CountObjects("Impact(Clone)"));
 		Assert.Equal("face_collision", Get<Renderer>("Face").material.mainTexture.name);
 		Run("frame 60");
 		Assert.Equal("face_normal", Get<Renderer>("Face").material.mainTexture.name);

@@ -145,7 +145,7 @@ public class LevelTests : GameTest {
 		Assert.True(Program.Find("Gate2Twirl").active);
 		Assert.True(Get<Animation>("Gate2")["gate_open"].time > 0);
 		Assert.True(Get<ParticleSystem>("Gate2Burst").isPlaying);
-		Assert.Equal(1, CountObjects("EventIndicator"));
+		Assert.Equal(1, CountObjects("EventIndicator(Clone)"));
 	}
 
 	[Fact]

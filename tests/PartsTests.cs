@@ -14,7 +14,7 @@ public class PartsTests : GameTest {
 	public void ButtonTriggersItsTargetWhenPressedAndResetsWhenLeft() {
 		Run("contact enter Ball Button", "frame 80");
 		Assert.Equal(1, Bat.currentPath);
-		Assert.Equal(1, CountObjects("EventIndicator"));
+		Assert.Equal(1, CountObjects("EventIndicator(Clone)"));
 		Run("contact exit Ball Button", "frame 60", "contact enter Ball Button", "frame 60");
 		Assert.Equal(2, Bat.currentPath);
 		Assert.NotEmpty(Get<AudioSource>("Button").oneShots);
@@ -32,7 +32,7 @@ public class PartsTests : GameTest {
 	[Fact]
 	public void StayingButtonResetsItselfAfterItsDelay() {
 		Run("set Button.Button.staysPressed true", "set Button.Button.resetAfterSeconds 1", "contact enter Ball Button", "frame 30", "contact exit Ball Button");
-		Assert.Equal(1.5f, Get<EventIndicator>("EventIndicator").time);
+		Assert.Equal(1.5f, Get<EventIndicator>("EventIndicator(Clone)").time);
 		Assert.Equal(0.5f, Get<Animation>("ButtonBase")["press"].time);
 		Run("frame 80");
 		Assert.Equal(0f, Get<Animation>("ButtonBase")["press"].time);
@@ -44,29 +44,30 @@ public class PartsTests : GameTest {
 	public void IndicatorFollowsTheBallAndFadesInAndOut() {
 		EventIndicatorSystem.Singleton.ShowIndicator(new Vector3(0, 0.5f, 20), 2, 1);
 		Run("frame");
-		EventIndicator first = Get<EventIndicator>("EventIndicator");
+		EventIndicator first = Get<EventIndicator>("EventIndicator(Clone)");
 		Assert.True(first.timer.active);
 		Assert.True(first.audio.isPlaying);
 		Assert.Equal(0f, first.arrow.renderer.material.color.a, 1);
 		Run("move Ball 3 0.5 0", "frame 25");
 		Assert.Equal(1f, first.arrow.renderer.material.color.a);
+		Assert.Equal(0.54f, first.timer.animation["countdown"].time, 2);
 		Assert.Equal(new Vector3(3, 0.5f, 0), first.transform.position);
 		Assert.Equal(0, Vector3.Angle(new Vector3(-3, 0, 20), first.transform.forward), 1);
 		EventIndicatorSystem.Singleton.ShowIndicator(new Vector3(0, 0.5f, 20), 2);
 		Assert.Equal("old_arrow", first.arrow.renderer.material.mainTexture.name);
 		Assert.False(first.audio.isPlaying);
 		Run("frame 110");
-		Assert.Equal(0, CountObjects("EventIndicator"));
+		Assert.Equal(0, CountObjects("EventIndicator(Clone)"));
 	}
 
 	[Fact]
 	public void ArrowOnlyIndicatorEndsNearItsTarget() {
 		EventIndicatorSystem.Singleton.ShowIndicator(new Vector3(0, 0.5f, 1), 10, 0, true, false);
 		Run("frame");
-		Assert.False(Get<EventIndicator>("EventIndicator").timer.active);
-		Assert.False(Get<EventIndicator>("EventIndicator").arrow.active);
+		Assert.False(Get<EventIndicator>("EventIndicator(Clone)").timer.active);
+		Assert.False(Get<EventIndicator>("EventIndicator(Clone)").arrow.active);
 		Run("frame 60");
-		Assert.Equal(0, CountObjects("EventIndicator"));
+		Assert.Equal(0, CountObjects("EventIndicator(Clone)"));
 	}
 
 	[Fact]
@@ -103,7 +104,7 @@ public class PartsTests : GameTest {
 		Assert.False(Get<Collider>("Crate").enabled);
 		Assert.True(Said("Handheld.Vibrate"));
 		Assert.True(Get<AudioSource>("Crate").isPlaying);
-		Assert.Equal(1, CountObjects("BreakEffect"));
+		Assert.Equal(1, CountObjects("BreakEffect(Clone)"));
 		Assert.Null(Get<Transform>("Plank1").parent);
 		Assert.False(Get<Rigidbody>("Plank1").isKinematic);
 		Assert.Null(Host.Find("Friend"));
@@ -117,13 +118,13 @@ public class PartsTests : GameTest {
 		Assert.True(Get<AudioSource>("Plank1").isPlaying);
 		Run("contact enter Ball Crate", "contact enter Ball Plank1");
 		Assert.Null(Host.Find("Plank1"));
-		Assert.Equal(1, CountObjects("PartEffect"));
+		Assert.Equal(1, CountObjects("PartEffect(Clone)"));
 		Assert.Equal(4f, Get<Rigidbody>("Ball").velocity.z, 3);
 		Run("move Plank2 10 -25 10");
 		Assert.Null(Host.Find("Plank2"));
 		Run("contact enter Sounder Pot");
 		Assert.Null(Host.Find("Pot"));
-		Assert.Equal(1, CountObjects("CrushEffect"));
+		Assert.Equal(1, CountObjects("CrushEffect(Clone)"));
 	}
 
 	[Fact]
@@ -148,6 +149,7 @@ public class PartsTests : GameTest {
 	[Fact]
 	public void ShadowTextFollowsItsText() {
 		Transform shadow = Get<Transform>("Sign").GetChild(0);
+		Assert.Equal("Sign(Clone)", shadow.name);
 		Assert.Equal("Roll on!", shadow.GetComponent<TextMesh>().text);
 		Assert.Equal(new Vector3(-19.8f, 0.8f, 0.1f), shadow.position);
 		Get<TextMesh>("Sign").text = "Go";

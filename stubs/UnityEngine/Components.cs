@@ -279,7 +279,11 @@ namespace UnityEngine {
 	/// <summary>Plays named clips forward or backward by deltaTime * speed, sends the events passed and stops at either end.</summary>
 	public class Animation : Behaviour, IEnumerable {
 		public AnimationClip clip;
+		public bool playAutomatically = true;
 		List<AnimationState> states = new List<AnimationState>();
+
+		// The default clip plays when the component is enabled or its object becomes active.
+		internal override void OnEnabled() { if (playAutomatically) { Play(); } }
 
 		public void AddClip(AnimationClip clip, string newName) {
 			states.Add(new AnimationState { name = newName, clip = clip });

@@ -178,6 +178,7 @@ namespace UnityEngine {
 			if (c.onEnabled != wanted) {
 				c.onEnabled = wanted;
 				Call(c, wanted ? "OnEnable" : "OnDisable");
+				if (wanted) { c.OnEnabled(); }
 			}
 		}
 
@@ -272,12 +273,12 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Clones an object's whole hierarchy; references into the hierarchy point to the clones.</summary>
+		/// <summary>Clones an object's whole hierarchy, the copy named "NAME(Clone)"; references into the hierarchy point to the clones.</summary>
 		internal static Object Clone(Object original, Vector3? position, Quaternion rotation) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			foreach (GameObject go in Tree(source)) {
-				GameObject copy = new GameObject(go.name) { tag = go.tag, layer = go.layer, activeSelf = go.activeSelf };
+				GameObject copy = new GameObject(go == source ? go.name + "(Clone)" : go.name) { tag = go.tag, layer = go.layer, activeSelf = go.activeSelf };
 				map[go] = copy;
 				map[go.transform] = copy.transform;
 				copy.transform.localPosition = go.transform.localPosition;

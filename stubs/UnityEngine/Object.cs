@@ -132,6 +132,7 @@ namespace UnityEngine {
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		internal virtual bool isEnabled { get { return true; } }
 		internal virtual void OnAwake() { }
+		internal virtual void OnEnabled() { }
 		internal virtual void Tick() { }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }

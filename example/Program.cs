@@ -150,14 +150,17 @@ public static class Program {
 		return body ? body.velocity : Vector3.zero;
 	}
 
-	// An inspector edit: OBJ.Component.member VALUE, through nested fields where the path goes on.
+	// An inspector edit: OBJ.Component.member VALUE, through nested fields where the path goes on; each
+	// changed value is written back along the path, so a field inside a struct (a vector) keeps it.
 	static void Set(string path, string value) {
 		string[] p = path.Split('.');
 		GameObject go = Find(p[0]);
-		object target = go.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == go && c.GetType().Name == p[1]);
+		object[] along = new object[p.Length];
+		FieldInfo[] steps = new FieldInfo[p.Length];
+		object target = along[1] = go.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == go && c.GetType().Name == p[1]);
 		for (int i = 2; i < p.Length - 1 && target != null; i++) {
-			FieldInfo step = target.GetType().GetField(p[i]);
-			target = step == null ? null : step.GetValue(target);
+			steps[i] = target.GetType().GetField(p[i]);
+			target = along[i] = steps[i] == null ? null : steps[i].GetValue(target);
 		}
 		FieldInfo field = target == null ? null : target.GetType().GetField(p[p.Length - 1]);
 		PropertyInfo property = target == null ? null : target.GetType().GetProperty(p[p.Length - 1]);
@@ -171,10 +174,13 @@ public static class Program {
 		} else {
 			property.SetValue(target, v);
 		}
+		for (int i = p.Length - 2; i >= 2; i--) {
+			steps[i].SetValue(along[i - 1], along[i]);
+		}
 	}
 
 	static void Look(GameObject go) {
-		Console.WriteLine(go.name + (go.active ? " active" : " inactive") + " at " + go.transform.position);
+		Console.WriteLine(go.name + (go.active ? " active" : " inactive") + " at " + go.transform.position + " turned " + go.transform.eulerAngles);
 		foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go && !(c is Transform))) {
 			string line = "  " + c.GetType().Name;
 			if ((c is Behaviour && !((Behaviour)c).enabled) || (c is Renderer && !((Renderer)c).enabled) || (c is Collider && !((Collider)c).enabled)) {
@@ -185,7 +191,13 @@ public static class Program {
 			}
 			if (c is Renderer) {
 				Material m = ((Renderer)c).material;
-				line += " colour " + m.color + (m.mainTexture ? " texture " + m.mainTexture.name : "");
+				line += " colour " + m.color + (m.mainTexture ? " texture " + m.mainTexture.name : "") + " offset " + m.mainTextureOffset;
+			}
+			if (c is ParticleSystem) {
+				line += ((ParticleSystem)c).isPlaying ? " playing" : " stopped";
+			}
+			if (c is Camera) {
+				line += " sort mode " + ((Camera)c).transparencySortMode;
 			}
 			if (c is AudioSource && ((AudioSource)c).isPlaying) {
 				line += " playing " + ((AudioSource)c).clip.name + " at volume " + ((AudioSource)c).volume;

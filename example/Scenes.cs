@@ -160,12 +160,12 @@ public static class Scenes {
 		new GameObject("Credits").AddComponent<SplashScreen>();
 	}
 
+	// The calibration: the menu on a level of its own, so that the tilt can be felt.
 	static void Calibration() {
-		Camera();
 		new GameObject("Calibration").AddComponent<CalibrationMenu>();
-		GameObject go = new GameObject("Level");
-		go.AddComponent<GravityController>();
-		go.AddComponent<Level>().isCalibrationLevel = true;
+		Level level = LevelBase(false);
+		level.isCalibrationLevel = true;
+		level.ball = Ball();
 	}
 
 	// What every level holds: "Level", the joystick, the following camera and a floor. The ball comes
@@ -277,6 +277,19 @@ public static class Scenes {
 		level.ball = Ball();
 	}
 
+	// A pressure button on its base, whose press clip sends ButtonDown at its end and ButtonUp at 0.
+	static Button PressureButton(string suffix, Vector3 position) {
+		GameObject buttonBase = Make("ButtonBase" + suffix, position);
+		AnimationClip press = Animated(buttonBase, 0.5f, "press").clip;
+		press.AddEvent(new AnimationEvent { time = 0.5f, functionName = "ButtonDown" });
+		press.AddEvent(new AnimationEvent { time = 0, functionName = "ButtonUp" });
+		buttonBase.AddComponent<ButtonAnimEvents>();
+		Button button = Box<Button>("Button" + suffix, position, new Vector3(1, 0.2f, 1), false, buttonBase.transform);
+		Sound(button.gameObject, null);
+		button.pressSound = Clip("press");
+		return button;
+	}
+
 	// The play level: one of each gameplay part.
 	static void PlayLevel() {
 		Level level = LevelBase(false);
@@ -300,19 +313,14 @@ public static class Scenes {
 		};
 		bat.speed = 5;
 
-		GameObject buttonBase = Make("ButtonBase", new Vector3(5, 0, 0));
-		AnimationClip press = Animated(buttonBase, 0.5f, "press").clip;
-		press.AddEvent(new AnimationEvent { time = 0.5f, functionName = "ButtonDown" });
-		press.AddEvent(new AnimationEvent { time = 0, functionName = "ButtonUp" });
-		buttonBase.AddComponent<ButtonAnimEvents>();
-		Button button = Box<Button>("Button", buttonBase.transform.position, new Vector3(1, 0.2f, 1), false, buttonBase.transform);
-		Sound(button.gameObject, null);
-		button.pressSound = Clip("press");
-		button.triggered = bat.gameObject;
+		PressureButton("", new Vector3(5, 0, 0)).triggered = bat.gameObject;
 
 		Portal exit = Gate(level, "ExitGate", new Vector3(0, 1, 30), string.Empty);
 		exit.exitOpenAtStart = false;
 		Box<AreaTrigger>("AreaTrigger", new Vector3(0, 0.5f, 20), new Vector3(4, 1, 1), true).target = exit.transform.parent;
+		PressureButton("2", new Vector3(-5, 0, 0)).multiTriggered = new Button.MultiTriggered[] {
+			new Button.MultiTriggered { triggered = bat.gameObject }, new Button.MultiTriggered { triggered = exit.gameObject }
+		};
 
 		BreakableObject crate = Box<BreakableObject>("Crate", new Vector3(10, 0.5f, 10), Vector3.one, true);
 		Sound(crate.gameObject, "crash");

@@ -34,6 +34,9 @@ public class BallTests : GameTest {
 		Load("levelselection");
 		Run("contact enter Ball Floor");
 		Assert.Equal(0, CountObjects("Crack(Clone)"));
+		Load("calibration");
+		Run("contact enter Ball Floor");
+		Assert.Equal(0, CountObjects("Crack(Clone)"));
 	}
 
 	[Fact]

@@ -21,12 +21,15 @@ public class PartsTests : GameTest {
 	}
 
 	[Fact]
-	public void ButtonWithoutResetStaysPressed() {
+	public void ButtonWithoutResetStaysPressedAndAListOfTargetsAllHearIt() {
 		Run("set Button.Button.allowReset false", "contact enter Ball Button", "frame 30", "contact exit Ball Button", "frame 120");
 		Assert.Equal(0f, Get<Animation>("ButtonBase")["press"].time);
 		Run("contact enter Ball Button", "frame 30");
 		Assert.False(Get<Animation>("ButtonBase").isPlaying);
 		Assert.Equal(0f, Get<Animation>("ButtonBase")["press"].time);
+		Run("contact enter Ball Button2", "frame 60");
+		Assert.Equal(2, Bat.currentPath);
+		Assert.True(Program.Find("ExitGateTwirl").active);
 	}
 
 	[Fact]

@@ -27,8 +27,8 @@ public class Batjar : MonoBehaviour {
 		if (currentState == State.Flying) {
 			if (Vector3.Distance(myTransform.position,
 			waypoints[currentWaypoint].transform.position) < 0.2f) {
-				// waypoints must hold sum(steps) entries; triggering after the last path runs past
-				// the arrays.
+				// waypoints must hold sum(steps) entries; a trigger after the last path is ignored,
+				// so the bat keeps hovering at its last waypoint.
 				if (currentStep < steps[currentPath] - 1) {
 					currentWaypoint++;
 					currentStep++;
@@ -55,6 +55,7 @@ public class Batjar : MonoBehaviour {
 	}
 	
 	public void OnTriggerDown() {
+		if (currentPath >= steps.Length) { return; }
 		animation.Play("batjar_fly");
 		currentState = State.Flying;
 	}

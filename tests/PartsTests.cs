@@ -97,6 +97,9 @@ public class PartsTests : GameTest {
 		Run("send Batjar OnTriggerDown", "frame 30");
 		Assert.True(Vector3.Distance(new Vector3(7, 2, 10), Bat.transform.position) < 0.2f);
 		Assert.Equal(2, Bat.currentPath);
+		float flown = Get<Animation>("Batjar")["batjar_fly"].time;
+		Run("send Batjar OnTriggerDown", "frame");
+		Assert.Equal(flown, Get<Animation>("Batjar")["batjar_fly"].time);
 	}
 
 	[Fact]

@@ -39,6 +39,8 @@ public class BallDontGoThrough : MonoBehaviour {
         {
             float movementMagnitude = Mathf.Sqrt(movementSqrMagnitude);
             RaycastHit[] hits = Physics.RaycastAll(previousPosition, movementThisStep, movementMagnitude, layerMask.value);
+			// Nearest first, so the first wall stops the ball and nothing behind it is met.
+			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 			
 			foreach (RaycastHit hit in hits) 
 			{
@@ -63,6 +65,7 @@ public class BallDontGoThrough : MonoBehaviour {
 				{
 					//set the new position
 					myRigidbody.position = hit.point - (movementThisStep / movementMagnitude) * partialExtent;
+					break;
 				}
 			}
         }

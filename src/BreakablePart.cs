@@ -27,8 +27,8 @@ public class BreakablePart : MonoBehaviour {
 		if (collision.transform.tag == "Player" && !transform.parent || collision.transform.tag == "breaker") {
 			Instantiate(destroyEffect, transform.position, transform.rotation);
 			Destroy(gameObject);
-			// Throws if the colliding object has no rigidbody.
-			if (!collision.rigidbody.isKinematic) {
+			// A static breaker has no rigidbody to slow.
+			if (collision.rigidbody && !collision.rigidbody.isKinematic) {
 				collision.rigidbody.velocity = new Vector3(
 				collision.rigidbody.velocity.x * 0.8f,
 				collision.rigidbody.velocity.y * 0.8f,

@@ -98,7 +98,7 @@ public class OtherMenu : MonoBehaviour
 		bool oldEnabled = GUI.enabled;
 		
 		// Calibration is unavailable in virtual-joystick camera mode.
-		GUI.enabled = Game.Singleton.CurrentPlayer.cameraMode != MainCamera.Mode.VirtualJoystickControl;
+		GUI.enabled = oldEnabled && Game.Singleton.CurrentPlayer.cameraMode != MainCamera.Mode.VirtualJoystickControl;
 		
 		
 		if(GUILayout.Button("", calibrationButton))

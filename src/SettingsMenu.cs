@@ -123,8 +123,8 @@ public class SettingsMenu : MonoBehaviour {
 		}
 	}
 	
-	float savedMusicVolume = 0f;
-	float savedMasterVolume = 0f;
+	float savedMusicVolume = 1f;
+	float savedMasterVolume = 1f;
 	
 	float analyticsSavedMusicVolume = 0f;
 	float analyticSavedMasterVolume = 0f;
@@ -306,8 +306,8 @@ public class SettingsMenu : MonoBehaviour {
 			}
 			GUILayout.Space(spaceBetweenSliders);
 			GUILayout.BeginHorizontal();
-			// Turning music back on restores the last nonzero volume; while on, that volume is
-			// saved continually.
+			// Turning music back on restores the last nonzero volume (full volume before any); while
+			// on, that volume is saved continually.
 			if(GUILayoutButtonOrToggleWithMaybeShadow(musicToggle, true, Game.Singleton.musicVolume != 0f)) {
 				if(Game.Singleton.musicVolume == 0f) {
 					

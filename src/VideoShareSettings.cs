@@ -12,7 +12,9 @@ public class VideoShareSettings : MonoBehaviour
 
 	void OnDestroy ()
 	{
-		singleton = null;
+		if (singleton == this) {
+			singleton = null;
+		}
 	}
 
 	public static void Set (string level_name, int rescued, int maxRescued, int coins, int maxCoins, double time, int stars)

@@ -137,6 +137,7 @@ public class BallTests : GameTest {
 
 	[Fact]
 	public void FastBallStopsAtAWallAndStillMeetsWhatItSkipped() {
+		Object.Instantiate(Program.Find("Wall"), new Vector3(-13, 1, 0), Quaternion.identity);
 		Run("move Ball -15 0.5 0", "frame");
 		Assert.Equal(-9.05f, Ball.transform.position.x, 3);
 		Run("move Ball -5 0.5 2", "move Ball -5 0.5 10", "frame");

@@ -134,6 +134,7 @@ public class MenuTests : GameTest {
 		Run("click otherButton", "frame", "click resetButton", "frame");
 		Assert.Contains(Host.Screen, d => d.text == Loc.Str("other_reallyresetprogress"));
 		Assert.Contains(Host.Screen, d => d.style == "creditsButton" && !d.enabled);
+		Assert.Contains(Host.Screen, d => d.style == "calibrationButton" && !d.enabled);
 		Run("click cancelButton", "frame");
 		Assert.True(Game.HasLevelBeenCompletedByCurrentPlayer("level1"));
 		Run("click resetButton", "frame", "click confirmButton", "frame");

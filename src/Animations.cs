@@ -54,12 +54,12 @@ public class UVAnimation : MonoBehaviour {
 		{
 			// The scale shows one frame. For example, 64 px frames in a 256 px texture give scale
 			// 0.25 and 4 frames.
-			scale.y = frameSize / (float)animMaterial.mainTexture.height;
+			scale.y = frameSize / animMaterial.mainTexture.height;
 			frameCount = Mathf.FloorToInt(animMaterial.mainTexture.height / frameSize);
 		}
 		else
 		{
-			scale.x = frameSize / (float)animMaterial.mainTexture.width;
+			scale.x = frameSize / animMaterial.mainTexture.width;
 			frameCount = Mathf.FloorToInt(animMaterial.mainTexture.width / frameSize);
 		}
 		animMaterial.mainTextureScale = scale;

@@ -59,7 +59,6 @@ public class GUIHelper : MonoBehaviour
     public static void OutlinedLabel(Rect position, string text, GUIStyle style, Color outColor, int thickness) {
         // Drawn twice: once offset by thickness in the outline colour, then in place in the real
         // colour, giving a drop-shadow outline.
-        GUIStyle backupStyle = new GUIStyle(style);
         Color backupColor = style.normal.textColor;
         style.normal.textColor = outColor;
         position.x += thickness;
@@ -71,7 +70,6 @@ public class GUIHelper : MonoBehaviour
         // The caller's style is changed in place, so its text colour is restored before returning.
         style.normal.textColor = backupColor;
         GUI.Label(position, text, style);
-        style = backupStyle;
     }
 
     // GUI.RepeatButton does not work when two fingers touching the holding button

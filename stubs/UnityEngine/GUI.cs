@@ -28,15 +28,6 @@ namespace UnityEngine {
 		public float fixedWidth, fixedHeight;
 		public GUIStyleState normal = new GUIStyleState(), active = new GUIStyleState();
 		public RectOffset padding = new RectOffset();
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) {
-			name = other.name;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-			active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
-			padding = other.padding;
-		}
 	}
 
 	public class GUIContent {
